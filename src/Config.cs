@@ -9,18 +9,14 @@ namespace ObvoTec
         public const string Kakao = "https://open.kakao.com/o/example";
         public const string Phone = "010-0000-0000";
         public const string Version = "1.5";
-                public const string Api = "https://api.usedpc-shop.example/spec";
+        public const string Api = "https://api.usedpc-shop.example/spec";
         /// <summary>
         /// The YP_API environment variable takes precedence over Api whenever it is set; an empty
         /// value is still used as the endpoint.
         /// </summary>
         public static string Endpoint
         {
-            get
-            {
-                string env = Environment.GetEnvironmentVariable("YP_API");
-                return env != null ? env : Api;
-            }
+            get { return Environment.GetEnvironmentVariable("YP_API") ?? Api; }
         }
     }
 }
