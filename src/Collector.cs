@@ -271,15 +271,14 @@ namespace ObvoTec
         static string RamType(ManagementBaseObject m)
         {
             ulong smb = U(m, "SMBIOSMemoryType");
-            // SMBIOS memory type codes 20..35 are read as an offset from 20; codes this switch
-            // does not list fall through to the older MemoryType property.
-            if (smb >= 20 && smb <= 35)
-                switch ((int)(smb - 20))
-                {
-                    case 0: return "DDR"; case 1: return "DDR2"; case 4: return "DDR3"; case 6: return "DDR4";
-                    case 7: return "LPDDR"; case 8: return "LPDDR2"; case 9: return "LPDDR3"; case 10: return "LPDDR4";
-                    case 14: return "DDR5"; case 15: return "LPDDR5"; default: break;
-                }
+            // SMBIOS memory type codes this switch does not list fall through to the older
+            // MemoryType property.
+            switch (smb)
+            {
+                case 20: return "DDR"; case 21: return "DDR2"; case 24: return "DDR3"; case 26: return "DDR4";
+                case 27: return "LPDDR"; case 28: return "LPDDR2"; case 29: return "LPDDR3"; case 30: return "LPDDR4";
+                case 34: return "DDR5"; case 35: return "LPDDR5";
+            }
             ulong mt = U(m, "MemoryType");
             if (mt == 20) return "DDR";
             if (mt == 21) return "DDR2";
