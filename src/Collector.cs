@@ -213,10 +213,9 @@ namespace ObvoTec
             else if ((m = Regex.Match(p, "-(\\d)G(\\d)")).Success && p.StartsWith("MT")) mt = UInt64.Parse(m.Groups[1].Value + m.Groups[2].Value) * 100; // MT40A2G4WE-083E:B
             else if (Regex.IsMatch(p, "^M[34]\\d{2}A"))  // Samsung DDR4(M471A)/DDR5(M425R0/M324R)
             {
-                // "-CPB" also matches through Contains, so the EndsWith test adds nothing; codes
-                // are checked in rising speed, so if a part number holds several, the first match
-                // (the lowest speed) wins.
-                if (p.EndsWith("-CPB") || p.Contains("-CPB")) mt = 2133;
+                // Codes are checked in rising speed, so if a part number holds several, the first
+                // match (the lowest speed) wins.
+                if (p.Contains("-CPB")) mt = 2133;
                 else if (p.Contains("-CRC")) mt = 2400;
                 else if (p.Contains("-CTD")) mt = 2666;
                 else if (p.Contains("-CVF")) mt = 2933;
@@ -413,8 +412,7 @@ namespace ObvoTec
                 // Part numbers made only of zeros, or empty, count as no part number, so RamVendor
                 // and RatedSpeed see an empty string.
                 if (ri.Part.Trim('0') == String.Empty) ri.Part = String.Empty; // "00000000" 같은 무효값은 모듈정보 없음 처리
-                string rv = RamVendor(S(m, "Manufacturer"), ri.Part);
-                ri.Vendor = rv;
+                ri.Vendor = RamVendor(S(m, "Manufacturer"), ri.Part);
                 ri.Rated = RatedSpeed(ri.Part);
                 rawRam.Add(ri);
             }
