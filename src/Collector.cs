@@ -362,20 +362,20 @@ namespace ObvoTec
                 && !bv.StartsWith("Rev", StringComparison.OrdinalIgnoreCase) && !bv.StartsWith("1.") && !bv.StartsWith("x."))
                 s.Board += " (" + bv + ")";
 
-            string cmk = Maker(S(cs, "Manufacturer"));
-            string cmd = Clean(S(cs, "Model"));
-            ManagementBaseObject ccp = First(Q("root\\cimv2", "SELECT * FROM Win32_ComputerSystemProduct"));
-            string cverd = Clean(S(ccp, "Version"));
-            if (cmk == "Lenovo" && cverd != String.Empty && !cverd.Equals(cmd, StringComparison.OrdinalIgnoreCase))
-                cmd = cverd + " (" + cmd + ")";  // 레노버는 Model이 "82J0" 같은 제품코드, 모델명은 Version에 있음
+            string pcMaker = Maker(S(cs, "Manufacturer"));
+            string pcModel = Clean(S(cs, "Model"));
+            ManagementBaseObject product = First(Q("root\\cimv2", "SELECT * FROM Win32_ComputerSystemProduct"));
+            string productVersion = Clean(S(product, "Version"));
+            if (pcMaker == "Lenovo" && productVersion != String.Empty && !productVersion.Equals(pcModel, StringComparison.OrdinalIgnoreCase))
+                pcModel = productVersion + " (" + pcModel + ")";  // 레노버는 Model이 "82J0" 같은 제품코드, 모델명은 Version에 있음
             // In a desktop, a model equal to the board product means the maker wrote no system
             // name, so it is shown as a self-built PC.
-            bool notName = (cmd == String.Empty || (!laptop && bp != String.Empty
-                && cmd.Equals(bp, StringComparison.OrdinalIgnoreCase)));
+            bool notName = (pcModel == String.Empty || (!laptop && bp != String.Empty
+                && pcModel.Equals(bp, StringComparison.OrdinalIgnoreCase)));
             if (notName)
                 s.Model = laptop ? "모델명 없음" : "조립 PC (제조사 모델명 없음)";
             else
-                s.Model = ((cmk != String.Empty && !cmd.ToLowerInvariant().StartsWith(cmk.ToLowerInvariant()) ? cmk + " " : String.Empty) + cmd);
+                s.Model = (pcMaker != String.Empty && !pcModel.ToLowerInvariant().StartsWith(pcMaker.ToLowerInvariant()) ? pcMaker + " " : String.Empty) + pcModel;
 
             // CPU
             List<ManagementBaseObject> cpus = Q("root\\cimv2", "SELECT * FROM Win32_Processor");
