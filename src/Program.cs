@@ -1,6 +1,4 @@
 using System;
-using System.Drawing;
-using System.Management;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
 

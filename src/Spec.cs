@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
-using System.Management;
 using System.Text;
-using System.Windows.Forms;
 
 namespace ObvoTec
 {
@@ -190,7 +188,7 @@ namespace ObvoTec
 
         public string ToText()
         {
-            var s = new StringBuilder();
+            StringBuilder s = new StringBuilder();
             s.AppendLine("[푸른별컴퓨터 사양 확인]");
 
             Sec(s, "모델");
